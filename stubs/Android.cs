@@ -145,10 +145,11 @@ namespace Android.App
         public void SetContentView(int layoutResID)
         {
             var name = Resources("Layout").First(f => (int)f.GetValue(null) == layoutResID).Name;
+            var ids = Resources("Id");
             XNamespace android = "http://schemas.android.com/apk/res/android";
             foreach (var e in XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "layout", name + ".axml")).Descendants())
                 if (e.Attribute(android + "id")?.Value.Split('/')[1] is string id)
-                    views[(int)Resources("Id").First(f => f.Name == id).GetValue(null)] = (View)Activator.CreateInstance(Type.GetType("Android.Widget." + e.Name.LocalName));
+                    views[(int)ids.First(f => f.Name == id).GetValue(null)] = (View)Activator.CreateInstance(Type.GetType("Android.Widget." + e.Name.LocalName));
         }
     }
 
