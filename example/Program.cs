@@ -1,5 +1,4 @@
 // The device's part: it launches the app and taps OK, fires the alarm that the app scheduled, then boots again.
-using System.IO;
 using Android.App;
 using Android.Content;
 using Android.Widget;
@@ -9,8 +8,6 @@ var app = new Application();
 app.StartActivity(new Intent(app, typeof(MainActivity)));
 app.Front.FindViewById<Button>(Resource.Id.OK_button).PerformClick();
 
-// The other app's folder, which the alarm's marker file goes into.
-Directory.CreateDirectory(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "K-Matic"));
 PendingIntent.GetBroadcast(app, 0, new Intent(app, typeof(AlarmReceiver)), PendingIntentFlags.NoCreate).Send();
 
 // A booted device has a new application context, without the alarms of the one before.

@@ -88,8 +88,9 @@ namespace KAlarm
         {
             // Create a file
             String file = GetKMTFolder() + "/" + "K-Alarm.MRK";
-            // Overwrites any existing marker; throws if the K-Matic folder does not exist or
-            // external storage is not writable.
+            // Overwrites any existing marker; creates the K-Matic folder if it does not exist yet,
+            // and throws if external storage is not writable.
+            Directory.CreateDirectory(GetKMTFolder());
             File.WriteAllText(file, "Opend via Alarm");
         }
 

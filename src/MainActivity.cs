@@ -75,16 +75,18 @@ namespace KAlarm
         public long GetDateTimeMS(int hour, int min, int sec, int mili)
         {
             Calendar cal = Calendar.GetInstance(Java.Util.TimeZone.Default);
-            // AmPm set to 1 selects PM, so with Hour (0–11) set to 5 this gives 17:30 local time
-            // on the current day, not 05:30.
+            // AmPm set to 1 selects PM, so with Hour (0–11) set to 5 this gives 17:30 local time,
+            // not 05:30.
             cal.Set(CalendarField.AmPm, 1);
             cal.Set(CalendarField.Hour,  hour);
             cal.Set(CalendarField.Minute,     min);
             cal.Set(CalendarField.Second,     sec);
             cal.Set(CalendarField.Millisecond, mili);
 
-            // The time may already be past today; the alarm manager then fires the first delivery
-            // right away.
+            // A time already past today moves to tomorrow, as the alarm manager would fire a past
+            // time right away.
+            if (cal.TimeInMillis < DateTimeOffset.Now.ToUnixTimeMilliseconds())
+                cal.Add(CalendarField.Date, 1);
             return cal.TimeInMillis;
         }
     }

@@ -15,7 +15,7 @@ namespace Java.IO { public record File(string Path); }
 
 namespace Java.Util
 {
-    public enum CalendarField { AmPm, Hour, Minute, Second, Millisecond }
+    public enum CalendarField { AmPm, Hour, Minute, Second, Millisecond, Date }
     public class TimeZone { public static TimeZone Default = new TimeZone(); }
 
     public class Calendar
@@ -23,6 +23,7 @@ namespace Java.Util
         DateTime t = DateTime.Now;
         public static Calendar GetInstance(TimeZone zone) => new Calendar();
         public long TimeInMillis => new DateTimeOffset(t).ToUnixTimeMilliseconds();
+        public void Add(CalendarField field, int days) => t = t.AddDays(days);
 
         public void Set(CalendarField field, int value) => t = field switch
         {

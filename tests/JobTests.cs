@@ -9,7 +9,7 @@ using Xunit;
 
 public class JobTests
 {
-    static readonly string Alarm = $"Alarm RtcWakeup {DateTime.Today:yyyy-MM-dd} 17:30 every 86400000\n";
+    static readonly string Alarm = $"Alarm RtcWakeup {DateTime.Today.AddDays(DateTime.Now.TimeOfDay < TimeSpan.FromHours(17.5) ? 0 : 1):yyyy-MM-dd} 17:30 every 86400000\n";
 
     static string Run(Action action)
     {
@@ -32,17 +32,18 @@ public class JobTests
     }
 
     [Theory]
-    [InlineData("2026-12-14", "Notification 0: K-Mobile: K-Mobile has been loaded!\nToast: Alarm Hit\nLoadingController: Opend via Alarm\n")]
-    [InlineData("2026-12-13", "Toast: Alarm Not Set For Weekend\n")]
-    public void AlarmRunsOnWeekdaysAndOnlyToastsOnWeekends(string day, string alarm)
+    [InlineData("2026-12-14 18:00:00", "2026-12-15", "Notification 0: K-Mobile: K-Mobile has been loaded!\nToast: Alarm Hit\nLoadingController: Opend via Alarm\n")]
+    [InlineData("2026-12-13 09:00:00", "2026-12-13", "Toast: Alarm Not Set For Weekend\n")]
+    public void AlarmRunsOnWeekdaysAndOnlyToastsOnWeekends(string time, string next, string alarm)
     {
         var storage = Directory.CreateTempSubdirectory().FullName;
-        var example = new ProcessStartInfo("faketime", ["-f", $"@{day} 09:00:00", "dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")])
+        var example = new ProcessStartInfo("faketime", ["-f", $"@{time}", "dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")])
         {
             RedirectStandardOutput = true,
             Environment = { ["EXTERNAL_STORAGE"] = storage },
         };
-        Assert.Contains("Finish MainActivity\n" + alarm + "Alarm RtcWakeup", Process.Start(example).StandardOutput.ReadToEnd());
+        var set = $"Alarm RtcWakeup {next} 17:30 every 86400000\nToast: Alarm Set\n";
+        Assert.Equal(set + "Finish MainActivity\n" + alarm + set, Process.Start(example).StandardOutput.ReadToEnd());
         Assert.Equal(alarm.Contains("Opend via Alarm"), File.Exists(Path.Combine(storage, "K-Matic", "K-Alarm.MRK")));
     }
 
