@@ -87,7 +87,7 @@ namespace KAlarm
         protected void CreateMRKFile()
         {
             // Create a file
-            String file = GetKMTFolder() + "/" + "K-Alarm.MRK";
+            String file = GetKMTFolder() + "/K-Alarm.MRK";
             // Overwrites any existing marker; creates the K-Matic folder if it does not exist yet,
             // and throws if external storage is not writable.
             Directory.CreateDirectory(GetKMTFolder());
@@ -101,8 +101,7 @@ namespace KAlarm
         protected string GetKMTFolder()
         {
             // config dir
-            var path = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "K-Matic");
-            return path;
+            return Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "K-Matic");
         }
     }
 
