@@ -75,9 +75,8 @@ namespace KAlarm
         public long GetDateTimeMS(int hour, int min, int sec, int mili)
         {
             Calendar cal = Calendar.GetInstance(Java.Util.TimeZone.Default);
-            // AmPm set to 1 selects PM, so with Hour (0–11) set to 5 this gives 17:30 local time,
-            // not 05:30.
-            cal.Set(CalendarField.AmPm, 1);
+            // AmPm set to Pm, so with Hour (0–11) set to 5 this gives 17:30 local time, not 05:30.
+            cal.Set(CalendarField.AmPm, Calendar.Pm);
             cal.Set(CalendarField.Hour,  hour);
             cal.Set(CalendarField.Minute,     min);
             cal.Set(CalendarField.Second,     sec);

@@ -20,6 +20,7 @@ namespace Java.Util
 
     public class Calendar
     {
+        public const int Pm = 1;
         DateTime t = DateTime.Now;
         public static Calendar GetInstance(TimeZone zone) => new Calendar();
         public long TimeInMillis => new DateTimeOffset(t).ToUnixTimeMilliseconds();
